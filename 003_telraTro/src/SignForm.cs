@@ -8,9 +8,7 @@ using System.Globalization;
 using System.Reflection;
 using System.IO;
 using System.Xml;
-using evvaLin.Schemas.SignResp;
 using evvaLin.Schemas.SignReq;
-using evvaLin.Schemas.CertChangeReq;
 using evvaLin.Schemas.Envelope;
 using System.Xml.Serialization;
 using System.Xml.Xsl;
@@ -325,7 +323,7 @@ namespace telraTro
                     if ((envReq.Certificate != null) && (!string.IsNullOrEmpty(envReq.Certificate.Serial)) && (!string.IsNullOrEmpty(envReq.Certificate.Issuer)))
                     {
                         bool oaep = true;
-                        if ((envReq.Certificate.MethodSpecified) && (envReq.Certificate.Method == DocumentCertificateMethod.PKCS1))
+                        if ((envReq.Certificate.MethodSpecified) && (envReq.Certificate.Method == DocumentCertificateMethod.M2))
                         {
                             oaep = false;
                         }
@@ -544,7 +542,7 @@ namespace telraTro
                 }
 
                 X509Certificate2 cert;
-                if (pSignReq.Signature.CertificateSearchOption == DocumentSignatureCertificateSearchOption.HALCOM)
+                if (pSignReq.Signature.CertificateSearchOption == DocumentSignatureCertificateSearchOption.UseCertInEnvelope)
                 {
                     cert = pSessionCert;
                 }
@@ -578,7 +576,7 @@ namespace telraTro
 
                     sig.VerifySignMethods();
 
-                    if (pSignReq.Signature.SignatureType == DocumentSignatureSignatureType.DETACH)
+                    if (pSignReq.Signature.SignatureType == DocumentSignatureSignatureType.Detached)
                     {
                         if (pSignReq.Signature.DetachedSignature == null)
                             throw new ApplicationException("DetachedSignature node must be specified for detached signature!");
@@ -598,7 +596,7 @@ namespace telraTro
                         }
                         sig.SignDetached(doc, cert, references, appendSignature2NodeName, appendSignature2NodeNamespace);
                     }
-                    else if (pSignReq.Signature.SignatureType == DocumentSignatureSignatureType.XADES)
+                    else if (pSignReq.Signature.SignatureType == DocumentSignatureSignatureType.ESlogXAdES)
                     {
                         NameValueCollection props=new NameValueCollection();
                         props.Add("Racun", "data");

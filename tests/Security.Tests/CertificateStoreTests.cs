@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Security.Tests
 {
+    [Collection("UserStore")]
     public class CertificateStoreTests
     {
         [Fact]

@@ -1,0 +1,6 @@
+namespace telraTro.Controls
+{
+    public class Button : System.Windows.Forms.Button
+    {
+    }
+}
