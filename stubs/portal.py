@@ -35,9 +35,11 @@ class PortalHandler(SimpleHTTPRequestHandler):
             name = re.sub(r'[^A-Za-z0-9_.-]+', '_', self.path.strip('/')) or 'upload'
             ext = '.pdf' if body.startswith(b'%PDF') else '.xml'
             counter = 1
-            while os.path.exists(os.path.join(self.uploads, '%s-%d%s' % (name, counter, ext))):
+            path = os.path.join(self.uploads, '%s-%d%s' % (name, counter, ext))
+            while os.path.exists(path):
                 counter += 1
-            with open(os.path.join(self.uploads, '%s-%d%s' % (name, counter, ext)), 'wb') as f:
+                path = os.path.join(self.uploads, '%s-%d%s' % (name, counter, ext))
+            with open(path, 'wb') as f:
                 f.write(body)
             answer = '0=Signed document received (%d bytes).' % len(body)
         data = answer.encode('utf-8')
