@@ -181,7 +181,7 @@ namespace telraTro
                 pSplashShown = false;
                 this.Cursor = oldCursor;
             }
-            catch (ApplicationException ex)
+            catch (Exception ex)
             {
                 pSplashShown = false;
                 this.Cursor = oldCursor;
@@ -472,7 +472,7 @@ namespace telraTro
             catch (WebException wex)
             {
                 if (wex.Message.Contains("(401) Unauthorized"))
-                    System.Windows.Forms.MessageBox.Show(this, "Seja za podpis je potekla.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    throw new ApplicationException("Seja za podpis je potekla.");
                 else
                     throw;
             }

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using telraTro;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>Runs the signing form under the display (xvfb-run) on an unsigned request.</summary>
+    public class SignFormTests
+    {
+        static string Request(string downloadUrl)
+        {
+            string signReq = "<Document xmlns=\"http://www.lantatec.si/xsd/signature/2013/10/SignReq.xsd\"><Version>6</Version>"
+                + "<Files2Sign><Files><DownloadURL>" + downloadUrl + "</DownloadURL><UploadURL>https://localhost/upload</UploadURL></Files>"
+                + "<DocumentType>XML</DocumentType></Files2Sign><Transform><Enable>false</Enable></Transform>"
+                + "<Signature><CertificateSearchOption>SelectFromDialog</CertificateSearchOption></Signature></Document>";
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "<Document xmlns=\"http://www.lantatec.si/xsd/signature/2013/10/Envelope.xsd\"><Encrypted>false</Encrypted><Content>"
+                + Convert.ToBase64String(Encoding.UTF8.GetBytes(signReq)) + "</Content></Document>");
+            return path;
+        }
+
+        // The top of a stack trace thrown inside a collection of Mono's Windows Forms.
+        static readonly Regex HostRace = new Regex(@"^\s*at System\.Collections\.[^\n]*\n(\s*at System\.Collections\.[^\n]*\n)*\s*at System\.Windows\.Forms\.");
+
+        /// <summary>
+        /// Starts the form on a request for downloadUrl as Program.Main does, answers each message
+        /// box with its first button (Yes, OK) and returns the boxes shown as "caption: text".
+        /// Fails if an exception escapes the form or the form does not close.
+        /// Mono's Windows Forms shares its list of open forms and its hover timer between the
+        /// form's thread and the splash screen's thread without a lock. A run that this race
+        /// breaks (an exception thrown in one of those collections, or no unsigned-request warning
+        /// first) is run again, up to five times.
+        /// </summary>
+        static List<string> Run(string downloadUrl)
+        {
+            for (int attempt = 1; ; attempt++)
+            {
+                string request = Request(downloadUrl);
+                List<string> boxes = new List<string>();
+                Exception escaped = null;
+                SignForm form = null;
+                Thread ui = new Thread(() =>
+                {
+                    try
+                    {
+                        form = new SignForm(request);
+                        Application.Run(form);
+                    }
+                    catch (Exception e) { escaped = e; }
+                });
+                MethodInvoker answer = () =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                        if (f.GetType().Name == "MessageBoxForm" && f.Visible)
+                        {
+                            boxes.Add(f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                            ((Button)f.Controls[0]).PerformClick();
+                        }
+                };
+                ThreadExceptionEventHandler onError = (s, e) => { escaped = e.Exception; Application.ExitThread(); };
+                ui.SetApartmentState(ApartmentState.STA);
+                Application.ThreadException += onError;
+                try
+                {
+                    ui.Start();
+                    for (int i = 0; i < 300 && !ui.Join(200); i++)
+                    {
+                        try
+                        {
+                            if (form != null && form.IsHandleCreated) form.BeginInvoke(answer);
+                        }
+                        catch (InvalidOperationException) { }
+                    }
+                    Assert.False(ui.IsAlive, "the form did not close");
+                }
+                finally
+                {
+                    Application.ThreadException -= onError;
+                    File.Delete(request);
+                }
+                bool hostRace = (escaped != null && HostRace.IsMatch(escaped.StackTrace)) || !boxes.Any() || !boxes[0].StartsWith("Opozorilo: ");
+                if (hostRace && attempt < 5) continue;
+                Assert.Null(escaped);
+                return boxes;
+            }
+        }
+
+        [Fact]
+        public void RequestWithoutHttpsIsRefusedWithMessage()
+        {
+            List<string> boxes = Run("http://localhost/racun.xml");
+            Assert.Equal(2, boxes.Count);
+            Assert.StartsWith("Opozorilo: ", boxes[0]);
+            Assert.Equal("Error: Digital Signature without SSL protocol is not supported!", boxes[1]);
+        }
+
+        [Fact]
+        public void ExpiredSessionOnDownloadIsReportedOnce()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Thread server = new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        TcpClient client = listener.AcceptTcpClient();
+                        try
+                        {
+                            using (client)
+                            using (SslStream ssl = new SslStream(client.GetStream()))
+                            {
+                                ssl.AuthenticateAsServer(TestCerts.Signer);
+                                StreamReader reader = new StreamReader(ssl);
+                                while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                                byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 401 Unauthorized\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                                ssl.Write(answer, 0, answer.Length);
+                            }
+                        }
+                        catch (IOException) { } // a client that hung up
+                    }
+                }
+                catch (SocketException) { } // the listener was stopped
+            });
+            server.IsBackground = true;
+            server.Start();
+            // The test server's certificate is self-signed: trust it for this test only.
+            RemoteCertificateValidationCallback trustTestServer = (s, cert, chain, errors) => cert.GetCertHashString() == TestCerts.Signer.Thumbprint;
+            ServicePointManager.ServerCertificateValidationCallback += trustTestServer;
+            try
+            {
+                List<string> boxes = Run("https://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/racun.xml");
+                Assert.Equal(new[] { "Error: Seja za podpis je potekla." }, boxes.Skip(1));
+            }
+            finally
+            {
+                ServicePointManager.ServerCertificateValidationCallback -= trustTestServer;
+                listener.Stop();
+            }
+        }
+    }
+}
