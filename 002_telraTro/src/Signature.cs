@@ -351,7 +351,7 @@ namespace telraTro
             if (signatureValue.Count != 1)
             {
                 XmlNode prnt = signatureValue[0].ParentNode;
-                for (int i = 1; i < signatureValue.Count - 1; i++) //prvega ki je notri obdal smo naklonirali z node.Clone()
+                for (int i = 1; i < signatureValue.Count; i++) //prvega ki je notri obdal smo naklonirali z node.Clone()
                     if (prnt == signatureValue[i].ParentNode) //surovo, vendar se zadosti za primer ko se SignatureValue tag pojavi dvakrat v Object in Signature
                         throw new SignatureException(string.Format(sigSignatureValueError, counter + 1, signatureValue.Count));
             }
@@ -670,6 +670,8 @@ namespace telraTro
                 }
 
                 reference = new Reference("#" + nodeId);
+                if (!string.IsNullOrEmpty(DigestMethod))
+                    reference.DigestMethod = DigestMethod;
 
                 // Add the reference to the SignedXml object.
                 signedXml.Signature.SignedInfo.AddReference(reference);
@@ -723,7 +725,12 @@ namespace telraTro
             if (string.IsNullOrEmpty(append2Node))
                 doc.DocumentElement.AppendChild(doc.ImportNode(xmlDigitalSignature, true));
             else
-                doc.GetElementsByTagName(append2Node)[0].AppendChild(doc.ImportNode(xmlDigitalSignature, true));
+            {
+                XmlNode nd = doc.GetElementsByTagName(append2Node)[0];
+                if (nd == null)
+                    throw new SignatureException(string.Format("Node {0} not found in the document!", append2Node));
+                nd.AppendChild(doc.ImportNode(xmlDigitalSignature, true));
+            }
 
             return doc;
 
