@@ -18,12 +18,18 @@ namespace Security.Tests
     /// <summary>Runs the signing form under the display (xvfb-run) on an unsigned request.</summary>
     public class SignFormTests
     {
-        static string Request(string downloadUrl)
+        static SignFormTests()
+        {
+            // The test server's certificate is self-signed: trust it, and only it.
+            ServicePointManager.ServerCertificateValidationCallback = (s, cert, chain, errors) => cert.GetCertHashString() == TestCerts.Signer.Thumbprint;
+        }
+
+        static string Request(string downloadUrl, string signature)
         {
             string signReq = "<Document xmlns=\"http://www.lantatec.si/xsd/signature/2013/10/SignReq.xsd\"><Version>6</Version>"
                 + "<Files2Sign><Files><DownloadURL>" + downloadUrl + "</DownloadURL><UploadURL>https://localhost/upload</UploadURL></Files>"
                 + "<DocumentType>XML</DocumentType></Files2Sign><Transform><Enable>false</Enable></Transform>"
-                + "<Signature><CertificateSearchOption>SelectFromDialog</CertificateSearchOption></Signature></Document>";
+                + "<Signature>" + signature + "</Signature></Document>";
             string path = Path.GetTempFileName();
             File.WriteAllText(path, "<Document xmlns=\"http://www.lantatec.si/xsd/signature/2013/10/Envelope.xsd\"><Encrypted>false</Encrypted><Content>"
                 + Convert.ToBase64String(Encoding.UTF8.GetBytes(signReq)) + "</Content></Document>");
@@ -35,18 +41,20 @@ namespace Security.Tests
 
         /// <summary>
         /// Starts the form on a request for downloadUrl as Program.Main does, answers each message
-        /// box with its first button (Yes, OK) and returns the boxes shown as "caption: text".
+        /// box with its first button (Yes, OK), presses Sign once the form shows if sign is set,
+        /// and returns the boxes shown as "caption: text".
         /// Fails if an exception escapes the form or the form does not close.
         /// Mono's Windows Forms shares its list of open forms and its hover timer between the
         /// form's thread and the splash screen's thread without a lock. A run that this race
         /// breaks (an exception thrown in one of those collections, or no unsigned-request warning
         /// first) is run again, up to five times.
         /// </summary>
-        static List<string> Run(string downloadUrl)
+        static List<string> Run(string downloadUrl, string signature = "<CertificateSearchOption>SelectFromDialog</CertificateSearchOption>", bool sign = false)
         {
             for (int attempt = 1; ; attempt++)
             {
-                string request = Request(downloadUrl);
+                string request = Request(downloadUrl, signature);
+                bool signPending = sign;
                 List<string> boxes = new List<string>();
                 Exception escaped = null;
                 SignForm form = null;
@@ -61,12 +69,19 @@ namespace Security.Tests
                 });
                 MethodInvoker answer = () =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                        if (f.GetType().Name == "MessageBoxForm" && f.Visible)
-                        {
-                            boxes.Add(f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-                            ((Button)f.Controls[0]).PerformClick();
-                        }
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+                    if (box != null)
+                    {
+                        boxes.Add(box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                        ((Button)box.Controls[0]).PerformClick();
+                    }
+                    else if (signPending && form.Visible)
+                    {
+                        signPending = false;
+                        // An exception from a call through BeginInvoke would stay in its IAsyncResult.
+                        try { ((Button)form.Controls.Find("buttonSign", true)[0]).PerformClick(); }
+                        catch (Exception e) { escaped = e; Application.ExitThread(); }
+                    }
                 };
                 ThreadExceptionEventHandler onError = (s, e) => { escaped = e.Exception; Application.ExitThread(); };
                 ui.SetApartmentState(ApartmentState.STA);
@@ -100,13 +115,11 @@ namespace Security.Tests
         public void RequestWithoutHttpsIsRefusedWithMessage()
         {
             List<string> boxes = Run("http://localhost/racun.xml");
-            Assert.Equal(2, boxes.Count);
-            Assert.StartsWith("Opozorilo: ", boxes[0]);
-            Assert.Equal("Error: Digital Signature without SSL protocol is not supported!", boxes[1]);
+            Assert.Equal(new[] { "Error: Digital Signature without SSL protocol is not supported!" }, boxes.Skip(1));
         }
 
-        [Fact]
-        public void ExpiredSessionOnDownloadIsReportedOnce()
+        /// <summary>Answers each HTTPS request on localhost with response until the listener stops.</summary>
+        static TcpListener Serve(string response)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -125,7 +138,7 @@ namespace Security.Tests
                                 ssl.AuthenticateAsServer(TestCerts.Signer);
                                 StreamReader reader = new StreamReader(ssl);
                                 while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-                                byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 401 Unauthorized\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                                byte[] answer = Encoding.ASCII.GetBytes(response);
                                 ssl.Write(answer, 0, answer.Length);
                             }
                         }
@@ -136,18 +149,42 @@ namespace Security.Tests
             });
             server.IsBackground = true;
             server.Start();
-            // The test server's certificate is self-signed: trust it for this test only.
-            RemoteCertificateValidationCallback trustTestServer = (s, cert, chain, errors) => cert.GetCertHashString() == TestCerts.Signer.Thumbprint;
-            ServicePointManager.ServerCertificateValidationCallback += trustTestServer;
+            return listener;
+        }
+
+        static string DocumentUrl(TcpListener server)
+        {
+            return "https://localhost:" + ((IPEndPoint)server.LocalEndpoint).Port + "/racun.xml";
+        }
+
+        [Fact]
+        public void ExpiredSessionOnDownloadIsReportedOnce()
+        {
+            TcpListener server = Serve("HTTP/1.1 401 Unauthorized\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
             try
             {
-                List<string> boxes = Run("https://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/racun.xml");
+                List<string> boxes = Run(DocumentUrl(server));
                 Assert.Equal(new[] { "Error: Seja za podpis je potekla." }, boxes.Skip(1));
             }
             finally
             {
-                ServicePointManager.ServerCertificateValidationCallback -= trustTestServer;
-                listener.Stop();
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void SigningErrorIsReportedAndTheFormCloses()
+        {
+            TcpListener server = Serve("HTTP/1.1 200 OK\r\nContent-Length: 8\r\nConnection: close\r\n\r\n<Racun/>");
+            try
+            {
+                List<string> boxes = Run(DocumentUrl(server), "<CertificateSearchOption>UseCertInEnvelope</CertificateSearchOption>"
+                    + "<DigestMethod>http://www.w3.org/2001/04/xmlenc#sha512</DigestMethod>", true);
+                Assert.Equal(new[] { "Error: Digest method not supported: http://www.w3.org/2001/04/xmlenc#sha512" }, boxes.Skip(1));
+            }
+            finally
+            {
+                server.Stop();
             }
         }
     }
