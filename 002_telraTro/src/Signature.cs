@@ -553,7 +553,7 @@ namespace telraTro
             else
                 throw new NotSupportedException();
 
-            FileStream fs = new FileStream(fileName, FileMode.Open);
+            FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
 
             byte[] digestedOutput = null;
             try

@@ -120,6 +120,8 @@ namespace Security.Tests
                     + Convert.ToBase64String(TestCerts.Signer.RawData) + "</X509Certificate></X509Data></KeyInfo></Signature></Message>");
 
                 Assert.Single(Verify(doc));
+                using (new FileStream(name, FileMode.Open, FileAccess.Read, FileShare.Read)) // open in a viewer
+                    Assert.Single(Verify(doc));
                 File.WriteAllText(name, "invoice body, changed");
                 Assert.Throws<SignatureException>(() => Verify(doc));
             }
