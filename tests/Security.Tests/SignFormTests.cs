@@ -38,6 +38,8 @@ namespace Security.Tests
 
         // The top of a stack trace thrown inside a collection of Mono's Windows Forms.
         static readonly Regex HostRace = new Regex(@"^\s*at System\.Collections\.[^\n]*\n(\s*at System\.Collections\.[^\n]*\n)*\s*at System\.Windows\.Forms\.");
+        // What those collections throw, as the form's own error box shows it when it catches one.
+        static readonly string[] HostRaceMessages = { "Key cannot be null.\nParameter name: key", "Collection was modified; enumeration operation may not execute." };
 
         /// <summary>
         /// Starts the form on a request for downloadUrl as Program.Main does, answers each message
@@ -46,8 +48,8 @@ namespace Security.Tests
         /// Fails if an exception escapes the form or the form does not close.
         /// Mono's Windows Forms shares its list of open forms and its hover timer between the
         /// form's thread and the splash screen's thread without a lock. A run that this race
-        /// breaks (an exception thrown in one of those collections, or no unsigned-request warning
-        /// first) is run again, up to five times.
+        /// breaks (an exception thrown in one of those collections, escaped or shown in a box, or
+        /// no unsigned-request warning first) is run again, up to five times.
         /// </summary>
         static List<string> Run(string downloadUrl, string signature = "<CertificateSearchOption>SelectFromDialog</CertificateSearchOption>", bool sign = false)
         {
@@ -104,7 +106,8 @@ namespace Security.Tests
                     Application.ThreadException -= onError;
                     File.Delete(request);
                 }
-                bool hostRace = (escaped != null && HostRace.IsMatch(escaped.StackTrace)) || !boxes.Any() || !boxes[0].StartsWith("Opozorilo: ");
+                bool hostRace = (escaped != null && HostRace.IsMatch(escaped.StackTrace)) || !boxes.Any() || !boxes[0].StartsWith("Opozorilo: ")
+                    || boxes.Any(b => HostRaceMessages.Any(m => b.EndsWith(": " + m)));
                 if (hostRace && attempt < 5) continue;
                 Assert.Null(escaped);
                 return boxes;
