@@ -41,6 +41,12 @@ namespace Security.Tests
         // What those collections throw, as the form's own error box shows it when it catches one.
         static readonly string[] HostRaceMessages = { "Key cannot be null.\nParameter name: key", "Collection was modified; enumeration operation may not execute." };
 
+        static bool SplashOpen()
+        {
+            try { return Application.OpenForms.OfType<SplashForm>().Any(); }
+            catch (InvalidOperationException) { return true; } // changed while read
+        }
+
         /// <summary>
         /// Starts the form on a request for downloadUrl as Program.Main does, answers each message
         /// box with its first button (Yes, OK), presses Sign once the form shows if sign is set,
@@ -100,6 +106,9 @@ namespace Security.Tests
                         catch (InvalidOperationException) { }
                     }
                     Assert.False(ui.IsAlive, "the form did not close");
+                    // The splash screen closes on a thread of its own: let it finish before the next run.
+                    for (int i = 0; i < 50 && SplashOpen(); i++) Thread.Sleep(100);
+                    Thread.Sleep(500);
                 }
                 finally
                 {
