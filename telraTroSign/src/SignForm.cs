@@ -99,7 +99,7 @@ namespace telraTro
             t.IsBackground = true;
             t.Start();
 
-            this.Text = this.Text + " - ver. " + Application.ProductVersion + String.Format(" (pv.{0})", ProtocolVersion.ToString());
+            this.Text = this.Text + " - ver. " + Application.ProductVersion + String.Format(" (pv.{0})", ProtocolVersion);
 
             Cursor oldCursor = this.Cursor;
             this.Cursor = Cursors.WaitCursor;
@@ -496,7 +496,7 @@ namespace telraTro
             if (pSignReq.Cookie != null && !string.IsNullOrEmpty(pSignReq.Cookie.Name) && !string.IsNullOrEmpty(pSignReq.Cookie.Value))
                 client.Headers.Add(HttpRequestHeader.Cookie, String.Format("{0}={1}", pSignReq.Cookie.Name, pSignReq.Cookie.Value));
 
-            client.Headers.Add(HttpRequestHeader.ContentType, String.Format("text/xml"));
+            client.Headers.Add(HttpRequestHeader.ContentType, "text/xml");
             byte[] bres = client.UploadData(address, "POST", data);
             
             ReturnStatus retVal = ReturnStatus.OK;
@@ -548,13 +548,12 @@ namespace telraTro
                 }
                 else
                 {
-                    X509Certificate2 cert2 = GetCertFromDlg(DlgCert.ChangeCertOption.None);
-                    if (cert2 == null)
+                    cert = GetCertFromDlg(DlgCert.ChangeCertOption.None);
+                    if (cert == null)
                     {
                         buttonCancel_Click(sender, e);
                         return;
                     }
-                    cert = cert2;
                 }
 
                 byte[] signedDoc;
