@@ -226,10 +226,10 @@ namespace evvaLin
                 byte[] IV;
 
                 // Derive the key from the public key and the IV from the fingerprint
-                byte[] salt = this.GetSec(cert, out IV);
+                byte[] key = this.GetSec(cert, out IV);
 
                 using (CryptoStream cs = new CryptoStream(ms,
-                                                GetCryptoAlgorithm().CreateEncryptor(salt, IV),
+                                                GetCryptoAlgorithm().CreateEncryptor(key, IV),
                                                 CryptoStreamMode.Write))
                 {
 
@@ -248,24 +248,24 @@ namespace evvaLin
         /// </summary>
         /// <param name="cert"></param>
         /// <returns></returns>
-        private byte[] GetSec(X509Certificate2 cert, out byte[] salt)
+        private byte[] GetSec(X509Certificate2 cert, out byte[] IV)
         {
 
-            // Fingerprint as a salt derived from the certificate
+            // Fingerprint as the IV derived from the certificate
             string fingerprint = cert.GetCertHashString();
 
             // We need exactly 32 bytes for the AES
             if (fingerprint.Length > 32)
                 fingerprint = fingerprint.Substring(0, 32);
 
-            // Need the salt later on while decrypting
-            salt = Encoding.UTF8.GetBytes(fingerprint);
+            // Need the IV later on while decrypting
+            IV = Encoding.UTF8.GetBytes(fingerprint);
 
             // Get the certificates public key
             byte[] bSec = cert.GetPublicKey();
 
             // Take the first 32 bytes of the public key, padded with zeros
-            byte[] sigData = new byte[32];
+            byte[] key = new byte[32];
 
             int len = bSec.Length;
 
@@ -273,12 +273,12 @@ namespace evvaLin
             {
                 // for longer keys take just those 32 bytes
                 if (i < len)
-                    sigData[i] = bSec[i];
+                    key[i] = bSec[i];
                 else
-                    sigData[i] = (byte)0;
+                    key[i] = 0;
             }
 
-            return sigData;
+            return key;
         }
 
 
@@ -292,14 +292,14 @@ namespace evvaLin
             }
 
             byte[] chunk;
-            byte[] salt;
+            byte[] IV;
 
 
             using (MemoryStream encryptedStream = new MemoryStream(encData))
             {
                 // create CryptoStream
                 using (CryptoStream cs = new CryptoStream(encryptedStream,
-                                                GetCryptoAlgorithm().CreateDecryptor(this.GetSec(cert, out salt), salt),
+                                                GetCryptoAlgorithm().CreateDecryptor(this.GetSec(cert, out IV), IV),
                                                 CryptoStreamMode.Read))
                 {
                     using (MemoryStream ms = new MemoryStream())
